@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using DentedPixel;
 using QuadaTix.Framework;
 
 public class Boost : Item {

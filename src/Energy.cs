@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using DentedPixel;
 using QuadaTix.Framework;
 
 public class Energy : Item

@@ -184,6 +184,7 @@ public class FartBehaviour : MonoBehaviour
                     return; //prevent bad clicks
 
 
+                    if (Input.GetMouseButtonDown(0)) Fart = true;
                     if (Fart)
                     {
                         if (MonoSingleton<GameManager>.Instance.TutorialView.Container.gameObject.activeSelf)

@@ -6,10 +6,7 @@ using System.Linq;
 using System;
 using QuadaTix.Framework;
 using TMPro;
-using Print;
 using MiniJSON;
-using Renrebex.Game.RateMyApp;
-using Spine.Unity;
 
 public class GameManager : MonoSingleton<GameManager> {
 

@@ -1,12 +1,10 @@
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using QuadaTix.Framework;
 using Renrebex.Game;
 using Renrebex.Sdk;
 using System.Runtime.Serialization.Formatters.Binary;
-using Sound;
 
 public static class GameUserData {
 

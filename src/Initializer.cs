@@ -1,6 +1,5 @@
 using System.Linq.Expressions;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using QuadaTix.Framework;
 using Renrebex.Game;

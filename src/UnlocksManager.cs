@@ -1,8 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Assertions;
 using QuadaTix.Framework;
-using Renrebex.Game.Main;
+using static Renrebex.Game.Main;
 
 public class UnlocksManager : MonoSingleton<UnlocksManager>
 {

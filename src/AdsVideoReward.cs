@@ -1,0 +1,7 @@
+public enum AdsVideoReward
+{
+    None,
+    SecondChance,
+    DoubleCoins,
+    UnlockStuff
+}

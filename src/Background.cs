@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class Background
+{
+    public BackgroundConfig BackgroundConfig;
+    public bool Unlocked;
+}

@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class Fart
+{
+    public FartConfig FartConfig;
+    public bool Unlocked;
+}

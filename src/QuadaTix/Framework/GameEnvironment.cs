@@ -1,0 +1,7 @@
+namespace QuadaTix.Framework
+{
+    public enum GameEnvironment
+    {
+        Default, Ingame
+    }
+}

@@ -1,0 +1,7 @@
+namespace QuadaTix.Framework
+{
+    public enum GameplayStatus
+    {
+        Menu, Game
+    }
+}

@@ -1,0 +1,10 @@
+namespace QuadaTix.Framework
+{
+    public class MatchManager
+    {
+        public void Init()
+        {
+            Singleton<Events>.Instance.GameplayStatus = GameplayStatus.Menu;
+        }
+    }
+}
