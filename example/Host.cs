@@ -129,9 +129,9 @@ public static class Host
     {
         var text = new StringBuilder();
         var native = NativeInterface.Current;
-        if (!MonoSingleton<GameManager>.Instance)
+        if (!MonoSingleton<GameManager>.Instance || !MonoSingleton<GameManager>.Instance.MainView)
         {
-            text.AppendLine("splash screen");
+            text.AppendLine("loading");
             return text.ToString();
         }
         var layers = new List<string>();

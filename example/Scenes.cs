@@ -234,7 +234,8 @@ public static class Scenes
         Set(scrollSnap, "menuPlayer", menuAnimator);
         var selectionContainer = Obj("Selection", main);
         var backgroundButton = Btn("Backgrounds", main, () => MonoSingleton<UIManager>.Instance.Switch(global::QuadaTix.Framework.Layer.BackgroundSelection, UIAction.Show));
-        var notification = Obj("NewBackgroundAvailable", backgroundButton.transform, false);
+        var notification = Label("NewBackgroundAvailable", backgroundButton.transform, "NEW").gameObject;
+        notification.SetActive(false);
         var leaderboard = Btn("Leaderboard", main, settings.ShowLeaderboard);
         Btn("Settings", main, settings.ShowSettings);
         Btn("Facebook", main, GameUserData.OpenFacebookPage);
