@@ -42,11 +42,6 @@ public class SoundManager : MonoSingleton<SoundManager>
             return;
 
         AudioClip clip = AudioList.Find(x => x.name == name);
-        if (clip == null)
-        {
-            DebugPrint.PrintWarning("Sound not found: " + name);
-            return;
-        }
 
         GameObject go = new GameObject("Audio: " + name);
         go.transform.SetParent(transform);
