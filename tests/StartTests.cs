@@ -8,7 +8,7 @@ public class StartTests : GameTest
         Boot();
         Assert.Contains("[native] splash progress 50", Output);
         Assert.Contains("[native] splash progress 100", Output);
-        Assert.Contains("[native] splash hidden", Output);
+        Assert.True(Output.IndexOf("[native] splash progress 100") < Output.IndexOf("[native] splash hidden"));
         Assert.Contains("layers: Main, Highscore", Screen);
         Assert.NotNull(UnityEngine.Object.FindObjectOfType<Renrebex.Game.Main>());
     }

@@ -1,0 +1,143 @@
+using System.IO;
+using QuadaTix.Framework;
+using UnityEngine;
+using Xunit;
+
+public class EndTests : GameTest
+{
+    static string Layers => Screen.Split('\n')[0];
+
+    string Save => File.ReadAllText(Path.Combine(DataPath, "userstate.json"));
+
+    static void Die()
+    {
+        Game.FartBehaviour.transform.position = new Vector3(0, -100, 0);
+        Run("frames 3");
+    }
+
+    static void Coin()
+    {
+        Object.Instantiate(Config.Instance.CoinPrefab, Game.FartBehaviour.transform.position, Quaternion.identity);
+        Run("frames 1");
+    }
+
+    static void RoundToDeath(bool coin = false)
+    {
+        StartRound();
+        Game.SetTutorialAsShowned();
+        if (coin)
+            Coin();
+        Die();
+    }
+
+    [Fact]
+    public void DieReviveOnceThenDoubleCoinsBanksAndSaves()
+    {
+        Boot();
+        RoundToDeath(true);
+        Assert.Equal("layers: SecondChance", Layers);
+        Run("click Revive");
+        Assert.Contains("[native] rewarded video second_chance", Output);
+        Run("frames 3");
+        Assert.Equal("layers: Ingame", Layers);
+        Assert.Equal(GameplayStatus.Game, Singleton<Events>.Instance.GameplayStatus);
+        Run("frames 90", "tap", "frames 5");
+        Die();
+        Assert.Equal("layers: DoubleCoins", Layers);
+        Assert.Contains("RoundCoins \"1\" | DoubledCoins \"2\"", Screen);
+        Run("click DoubleCoins", "frames 3");
+        Assert.Contains("[native] rewarded video double_coins", Output);
+        Assert.Equal("layers: Main, Highscore", Layers);
+        Assert.Equal(2, Game.CurrentCoins);
+        Assert.Contains("\"c\":2", Save);
+    }
+
+    [Fact]
+    public void PauseStopsTimeContinueResumesQuitEndsRound()
+    {
+        Boot();
+        Run("pause");
+        Assert.Equal("layers: Main, Highscore", Layers);
+        StartRound();
+        Run("pause");
+        Assert.Contains("Pause", Layers);
+        Assert.Equal(0f, Time.timeScale);
+        Assert.Equal(GameplayStatus.Menu, Singleton<Events>.Instance.GameplayStatus);
+        Run("click Continue");
+        Assert.DoesNotContain("Pause", Layers);
+        Assert.Equal(1f, Time.timeScale);
+        Assert.Equal(GameplayStatus.Game, Singleton<Events>.Instance.GameplayStatus);
+        Coin();
+        Run("click Pause", "click Quit");
+        Assert.Equal("layers: Main, Highscore", Layers);
+        Assert.Equal(1f, Time.timeScale);
+        Assert.Equal(1, Game.CurrentCoins);
+        Assert.Contains("\"c\":1", Save);
+    }
+
+    [Fact]
+    public void RemoteConfigSetsSecondChanceTime()
+    {
+        Boot();
+        Run("config {\"gE\":{\"cTO\":2}}");
+        Assert.Equal(2, Game.SecondChanceDuration);
+        RoundToDeath();
+        Run("frames 100");
+        Assert.Equal("layers: SecondChance", Layers);
+        Run("frames 30");
+        Assert.Equal("layers: DoubleCoins", Layers);
+    }
+
+    [Fact]
+    public void RemoteConfigWithoutTimeKeepsItAndZeroMeansNoCountdown()
+    {
+        Boot();
+        Run("config {\"gE\":{\"cTO\":3}}", "config {}", "config {\"gE\":{\"x\":1}}");
+        Assert.Equal(3, Game.SecondChanceDuration);
+        Run("config {\"gE\":{\"cTO\":0}}");
+        RoundToDeath();
+        Run("frames 600");
+        Assert.Equal("layers: SecondChance", Layers);
+    }
+
+    [Fact]
+    public void SecondChanceReturnsNextRoundButNotWithoutVideo()
+    {
+        Boot();
+        RoundToDeath();
+        Run("click NoRevive", "click NoThanks");
+        RoundToDeath();
+        Assert.Equal("layers: SecondChance", Layers);
+        Run("click NoRevive", "click NoThanks", "video off");
+        RoundToDeath();
+        Assert.Equal("layers: DoubleCoins", Layers);
+    }
+
+    // A video closed without reward: no revive, no doubling, the round waits on DoubleCoins.
+    [Fact]
+    public void VideoClosedWithoutRewardGivesNothing()
+    {
+        Boot();
+        RoundToDeath(true);
+        Run("reward off", "click Revive", "frames 3");
+        Assert.DoesNotContain("Ingame", Layers);
+        Assert.True(Game.FartBehaviour.Dead);
+        Assert.Equal(GameplayStatus.Menu, Singleton<Events>.Instance.GameplayStatus);
+        Run("click NoRevive", "click DoubleCoins", "frames 3");
+        Assert.Equal("layers: DoubleCoins", Layers);
+        Assert.Equal(1, Game.CurrentRoundCoins);
+        Run("click NoThanks");
+        Assert.Equal(1, Game.CurrentCoins);
+    }
+
+    [Fact]
+    public void DoubleCoinsOfEmptyRoundGivesTen()
+    {
+        Boot();
+        RoundToDeath();
+        Run("click NoRevive");
+        Assert.Contains("RoundCoins \"0\" | DoubledCoins \"10\"", Screen);
+        Run("click DoubleCoins", "frames 3");
+        Assert.Equal(10, Game.CurrentCoins);
+    }
+}
