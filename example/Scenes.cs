@@ -153,8 +153,8 @@ public static class Scenes
         config.SuperEnergyPrefab = itemPrefabs[4];
         config.StopBlockPrefab = itemPrefabs[5];
         var unlocks = managers.AddComponent<UnlocksManager>();
-        unlocks.FartList = Copy(farts);
-        unlocks.Backgrounds = Copy(backgrounds);
+        unlocks.FartList = farts.ConvertAll(f => new Fart { FartConfig = f.FartConfig, Unlocked = f.Unlocked });
+        unlocks.Backgrounds = backgrounds.ConvertAll(b => new Background { BackgroundConfig = b.BackgroundConfig, Unlocked = b.Unlocked });
         var sound = Obj("SoundManager", managers.transform).AddComponent<SoundManager>();
         sound.AudioList = new List<AudioClip> { Clips["MenuMusic"], Clips["GameMusic"], Clips["Empty"], Clips["NewHighscore"], Clips["Comeback"], Clips["StopHit"] };
         sound.BgMusic = new List<string> { "MenuMusic", "GameMusic" };
@@ -406,14 +406,6 @@ public static class Scenes
         Layer<Transform>(ui, layer, parent, out var container);
         Label(layer + "Text", container, text);
         Btn(close, container, () => MonoSingleton<UIManager>.Instance.Switch(layer, UIAction.Hide));
-    }
-
-    static List<T> Copy<T>(List<T> list) where T : new()
-    {
-        var copy = new List<T>();
-        foreach (var entry in list)
-            copy.Add((T)entry.GetType().GetMethod("MemberwiseClone", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(entry, null));
-        return copy;
     }
 
     static GameObject Root(string name)
