@@ -153,11 +153,11 @@ public static class Host
         text.AppendLine("buttons: " + string.Join(", ", buttons));
         var game = MonoSingleton<GameManager>.Instance;
         text.AppendLine(string.Format(CultureInfo.InvariantCulture,
-            "round: status {0} | score {1} | height {2} | high score {3} | coins {4} | round coins {5} | ammo {6} | character {7} | selected {8} | background {9} | banner {10}",
+            "round: status {0} | score {1} | height {2} | high score {3} | coins {4} | round coins {5} | ammo {6} | character {7} | selected {8} | background {9} | banner {10} | segments {11}",
             Singleton<Events>.Instance.GameplayStatus, game.CurrentScore, game.CurrentHeight, game.HighScore, game.CurrentCoins,
             game.CurrentRoundCoins, game.FartBehaviour.currentAmmoCount, game.FartBehaviour.SelectedFartConfig.FartName,
             game.MainView.CurrentSelectedFart ? game.MainView.CurrentSelectedFart.FartName : "-",
-            MonoSingleton<BackgroundSpawner>.Instance.CurrentBackground.name, native && native.Banner.IsShown ? "up" : "down"));
+            MonoSingleton<BackgroundSpawner>.Instance.CurrentBackground.name, native && native.Banner.IsShown ? "up" : "down", MapSpawner.CurrentMapSegmentActiveSpawned));
         return text.ToString();
     }
 }
