@@ -5,9 +5,7 @@ using Xunit;
 
 public class EndTests : GameTest
 {
-    static string Layers => Screen.Split('\n')[0];
 
-    string Save => File.ReadAllText(Path.Combine(DataPath, "userstate.json"));
 
     static void Die()
     {
@@ -35,19 +33,19 @@ public class EndTests : GameTest
     {
         Boot();
         RoundToDeath(true);
-        Assert.Equal("layers: SecondChance", Layers);
+        Assert.Equal("layers: SecondChance", Play.Layers);
         Run("click Revive");
         Assert.Contains("[native] rewarded video second_chance", Output);
         Run("frames 3");
-        Assert.Equal("layers: Ingame", Layers);
+        Assert.Equal("layers: Ingame", Play.Layers);
         Assert.Equal(GameplayStatus.Game, Singleton<Events>.Instance.GameplayStatus);
         Run("frames 90", "tap", "frames 5");
         Die();
-        Assert.Equal("layers: DoubleCoins", Layers);
+        Assert.Equal("layers: DoubleCoins", Play.Layers);
         Assert.Contains("RoundCoins \"1\" | DoubledCoins \"2\"", Screen);
         Run("click DoubleCoins", "frames 3");
         Assert.Contains("[native] rewarded video double_coins", Output);
-        Assert.Equal("layers: Main, Highscore", Layers);
+        Assert.Equal("layers: Main, Highscore", Play.Layers);
         Assert.Equal(2, Game.CurrentCoins);
         Assert.Contains("\"c\":2", Save);
     }
@@ -57,19 +55,19 @@ public class EndTests : GameTest
     {
         Boot();
         Run("pause");
-        Assert.Equal("layers: Main, Highscore", Layers);
+        Assert.Equal("layers: Main, Highscore", Play.Layers);
         StartRound();
         Run("pause");
-        Assert.Contains("Pause", Layers);
+        Assert.Contains("Pause", Play.Layers);
         Assert.Equal(0f, Time.timeScale);
         Assert.Equal(GameplayStatus.Menu, Singleton<Events>.Instance.GameplayStatus);
         Run("click Continue");
-        Assert.DoesNotContain("Pause", Layers);
+        Assert.DoesNotContain("Pause", Play.Layers);
         Assert.Equal(1f, Time.timeScale);
         Assert.Equal(GameplayStatus.Game, Singleton<Events>.Instance.GameplayStatus);
         Coin();
         Run("click Pause", "click Quit");
-        Assert.Equal("layers: Main, Highscore", Layers);
+        Assert.Equal("layers: Main, Highscore", Play.Layers);
         Assert.Equal(1f, Time.timeScale);
         Assert.Equal(1, Game.CurrentCoins);
         Assert.Contains("\"c\":1", Save);
@@ -83,9 +81,9 @@ public class EndTests : GameTest
         Assert.Equal(2, Game.SecondChanceDuration);
         RoundToDeath();
         Run("frames 100");
-        Assert.Equal("layers: SecondChance", Layers);
+        Assert.Equal("layers: SecondChance", Play.Layers);
         Run("frames 30");
-        Assert.Equal("layers: DoubleCoins", Layers);
+        Assert.Equal("layers: DoubleCoins", Play.Layers);
     }
 
     [Fact]
@@ -97,7 +95,7 @@ public class EndTests : GameTest
         Run("config {\"gE\":{\"cTO\":0}}");
         RoundToDeath();
         Run("frames 600");
-        Assert.Equal("layers: SecondChance", Layers);
+        Assert.Equal("layers: SecondChance", Play.Layers);
     }
 
     [Fact]
@@ -107,10 +105,10 @@ public class EndTests : GameTest
         RoundToDeath();
         Run("click NoRevive", "click NoThanks");
         RoundToDeath();
-        Assert.Equal("layers: SecondChance", Layers);
+        Assert.Equal("layers: SecondChance", Play.Layers);
         Run("click NoRevive", "click NoThanks", "video off");
         RoundToDeath();
-        Assert.Equal("layers: DoubleCoins", Layers);
+        Assert.Equal("layers: DoubleCoins", Play.Layers);
     }
 
     // A video closed without reward: no revive, no doubling, the round waits on DoubleCoins.
@@ -120,11 +118,11 @@ public class EndTests : GameTest
         Boot();
         RoundToDeath(true);
         Run("reward off", "click Revive", "frames 3");
-        Assert.DoesNotContain("Ingame", Layers);
+        Assert.DoesNotContain("Ingame", Play.Layers);
         Assert.True(Game.FartBehaviour.Dead);
         Assert.Equal(GameplayStatus.Menu, Singleton<Events>.Instance.GameplayStatus);
         Run("click NoRevive", "click DoubleCoins", "frames 3");
-        Assert.Equal("layers: DoubleCoins", Layers);
+        Assert.Equal("layers: DoubleCoins", Play.Layers);
         Assert.Equal(1, Game.CurrentRoundCoins);
         Run("click NoThanks");
         Assert.Equal(1, Game.CurrentCoins);

@@ -21,6 +21,11 @@ public abstract class GameTest : IDisposable
     // What the native layer printed so far.
     protected string Output => output.ToString();
 
+    // The native layer's save file.
+    protected string SavePath => Path.Combine(DataPath, "userstate.json");
+
+    protected string Save => File.ReadAllText(SavePath);
+
     protected static GameManager Game => MonoSingleton<GameManager>.Instance;
 
     protected static NativeInterface Native => NativeInterface.Current;

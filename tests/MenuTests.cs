@@ -5,9 +5,8 @@ using Xunit;
 
 public class MenuTests : GameTest
 {
-    string Save => File.ReadAllText(Path.Combine(DataPath, "userstate.json"));
 
-    void Saved(string json) => File.WriteAllText(Path.Combine(DataPath, "userstate.json"), json);
+    void Saved(string json) => File.WriteAllText(SavePath, json);
 
     void EditorBoot()
     {

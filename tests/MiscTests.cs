@@ -6,9 +6,7 @@ using Xunit;
 
 public class MiscTests : GameTest
 {
-    static string Layers => Screen.Split('\n')[0];
 
-    string SavePath => Path.Combine(DataPath, "userstate.json");
 
     void BootWithCoins(int coins)
     {
@@ -24,9 +22,9 @@ public class MiscTests : GameTest
         Run("click Backgrounds", "click Space");
         Assert.Equal(0, Game.CurrentCoins);
         Assert.Equal("Space", BackgroundSpawner.Instance.CurrentBackground.name);
-        Assert.Contains("\"uBk\":\"Sky,Space\"", File.ReadAllText(SavePath));
+        Assert.Contains("\"uBk\":\"Sky,Space\"", Save);
         Run("click CloseBackgrounds");
-        Assert.Equal("layers: Main, Highscore", Layers);
+        Assert.Equal("layers: Main, Highscore", Play.Layers);
         Assert.DoesNotContain("NEW", Screen);
         Boot();
         Assert.Equal("Space", BackgroundSpawner.Instance.CurrentBackground.name);
@@ -38,7 +36,7 @@ public class MiscTests : GameTest
         BootWithCoins(99);
         Assert.DoesNotContain("NEW", Screen);
         Run("click Backgrounds", "click Space");
-        Assert.Contains("NotEnoughCoins", Layers);
+        Assert.Contains("NotEnoughCoins", Play.Layers);
         Assert.Equal(99, Game.CurrentCoins);
         Assert.Equal("Sky", BackgroundSpawner.Instance.CurrentBackground.name);
         Assert.False(UnlocksManager.Instance.Backgrounds[1].Unlocked);
@@ -49,9 +47,9 @@ public class MiscTests : GameTest
     {
         Boot();
         Run("key escape");
-        Assert.Contains("ExitGame", Layers);
+        Assert.Contains("ExitGame", Play.Layers);
         Run("click ExitNo");
-        Assert.DoesNotContain("ExitGame", Layers);
+        Assert.DoesNotContain("ExitGame", Play.Layers);
     }
 
     [Fact]
@@ -59,15 +57,15 @@ public class MiscTests : GameTest
     {
         Boot();
         Run("click Backgrounds", "key escape");
-        Assert.DoesNotContain("ExitGame", Layers);
+        Assert.DoesNotContain("ExitGame", Play.Layers);
         Run("click Space", "click CloseBackgrounds", "key escape");
-        Assert.DoesNotContain("ExitGame", Layers);
+        Assert.DoesNotContain("ExitGame", Play.Layers);
         Run("click CloseNotEnoughCoins", "video off", "click Right", "click Right", "click UnlockWithVideo", "key escape");
-        Assert.DoesNotContain("ExitGame", Layers);
+        Assert.DoesNotContain("ExitGame", Play.Layers);
         Run("click CloseNoAds", "click Left", "click Left");
         StartRound();
         Run("key escape");
-        Assert.DoesNotContain("ExitGame", Layers);
+        Assert.DoesNotContain("ExitGame", Play.Layers);
     }
 
     [Fact]
@@ -79,9 +77,9 @@ public class MiscTests : GameTest
         Run("click ReloadGame", "frames 1");
         Assert.NotSame(game, Game);
         Assert.Same(native, Native);
-        Assert.Equal("layers: Main, Highscore", Layers);
+        Assert.Equal("layers: Main, Highscore", Play.Layers);
         StartRound();
-        Assert.Equal("layers: Ingame, Tutorial", Layers);
+        Assert.Equal("layers: Ingame, Tutorial", Play.Layers);
     }
 
     [Fact]

@@ -6,28 +6,26 @@ using Xunit;
 
 public class NativeTests : GameTest
 {
-    static string Buttons => Screen.Split('\n')[2];
 
     static bool AllUnlocked => UnlocksManager.Instance.HasEverythingUnlocked();
 
-    string SavePath => Path.Combine(DataPath, "userstate.json");
 
     [Fact]
     public void PurchasesRemoveAdsUnlockEverythingAndRestore()
     {
         Boot();
-        Assert.Contains("RemoveAds", Buttons);
+        Assert.Contains("RemoveAds", Play.Buttons);
         Assert.True(Native.Banner.IsShown);
         Run("click RemoveAds");
         Native.Store.CompletePurchase(Native.Store.Asked[0]);
         Run("frames 1");
-        Assert.DoesNotContain("RemoveAds", Buttons);
+        Assert.DoesNotContain("RemoveAds", Play.Buttons);
         Assert.False(Native.Banner.IsShown);
         Run("click Left", "click BuyUnlockAll");
         Native.Store.CompletePurchase(Native.Store.Asked[1]);
         Run("frames 1");
         Assert.True(AllUnlocked);
-        Assert.Contains("\"uF\":\"Bean,Chili,Cabbage\",\"uBk\":\"Sky,Space\"", File.ReadAllText(SavePath));
+        Assert.Contains("\"uF\":\"Bean,Chili,Cabbage\",\"uBk\":\"Sky,Space\"", Save);
         Run("click Show Banner", "click Restore");
         Assert.Contains("[native] restore purchases", Output);
         Assert.False(Native.Banner.IsShown);
@@ -44,7 +42,7 @@ public class NativeTests : GameTest
         Native.Store.CompletePurchase(id);
         Run("frames 1");
         Assert.True(AllUnlocked);
-        Assert.DoesNotContain("RemoveAds", Buttons);
+        Assert.DoesNotContain("RemoveAds", Play.Buttons);
         Assert.False(File.Exists(SavePath));
     }
 
@@ -57,7 +55,7 @@ public class NativeTests : GameTest
         Assert.Contains("[native] facebook page", Output);
         Native.Application.AgeGatePassed = false;
         Run("click Start", "frames 90", "click Pause", "click Quit");
-        Assert.DoesNotContain("Leaderboard", Buttons);
+        Assert.DoesNotContain("Leaderboard", Play.Buttons);
         var sound = SoundManager.Instance;
         Run("music off", "sfx off", "click Settings");
         Assert.True(sound.AllowMusic && sound.AllowSoundeffect);
@@ -80,9 +78,9 @@ public class NativeTests : GameTest
     public void NewsShowsButtonWithImage()
     {
         Boot();
-        Assert.DoesNotContain("News", Buttons);
+        Assert.DoesNotContain("News", Play.Buttons);
         Run("news " + WritePng(), "click News");
-        Assert.Contains("News", Buttons);
+        Assert.Contains("News", Play.Buttons);
         var texture = Game.GameController.NewsImages[0].texture;
         Assert.Equal((3, 2), (texture.width, texture.height));
         Assert.Contains("[native] news requested", Output);
@@ -93,7 +91,7 @@ public class NativeTests : GameTest
     {
         Boot();
         Run("news " + WritePng(), "news " + Path.Combine(DataPath, "gone.png"));
-        Assert.DoesNotContain("News", Buttons);
+        Assert.DoesNotContain("News", Play.Buttons);
     }
 
     [Fact]
@@ -105,7 +103,7 @@ public class NativeTests : GameTest
         Assert.Equal(99999, Game.CurrentCoins);
         Run("click Unlock Everything");
         Assert.True(AllUnlocked);
-        Assert.Contains("\"uF\":\"Bean,Chili,Cabbage\"", File.ReadAllText(SavePath));
+        Assert.Contains("\"uF\":\"Bean,Chili,Cabbage\"", Save);
         Run("click Hide Banner");
         Assert.False(Native.Banner.IsShown);
         Assert.Equal(0f, layers.offsetMin.y);
