@@ -5,8 +5,6 @@ using Xunit;
 
 public class EndTests : GameTest
 {
-
-
     static void Die()
     {
         Game.FartBehaviour.transform.position = new Vector3(0, -100, 0);

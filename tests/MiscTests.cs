@@ -6,8 +6,6 @@ using Xunit;
 
 public class MiscTests : GameTest
 {
-
-
     void BootWithCoins(int coins)
     {
         File.WriteAllText(SavePath, "{\"hS\":0,\"l\":0,\"c\":" + coins + ",\"uF\":\"Bean\",\"uBk\":\"Sky\"}");

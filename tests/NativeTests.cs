@@ -6,9 +6,7 @@ using Xunit;
 
 public class NativeTests : GameTest
 {
-
     static bool AllUnlocked => UnlocksManager.Instance.HasEverythingUnlocked();
-
 
     [Fact]
     public void PurchasesRemoveAdsUnlockEverythingAndRestore()
