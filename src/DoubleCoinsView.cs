@@ -15,7 +15,16 @@ public class DoubleCoinsView : View
 
     void Start()
     {
-        DoubleButton.onClick.AddListener(() => MonoSingleton<GameManager>.Instance.ShowDoubleCoins());
+        DoubleButton.onClick.AddListener(() =>
+        {
+            // Without a loaded video a device build shows NoAds and keeps this screen up.
+            if (!Application.isEditor && Renrebex.Game.Main.NativeInterface && MonoSingleton<Config>.Instance.VesselBuild && !Renrebex.Game.Main.NativeInterface.Video.IsRewardedVideoLoaded())
+            {
+                MonoSingleton<UIManager>.Instance.Switch(Layer.NoAds, UIAction.Show);
+                return;
+            }
+            MonoSingleton<GameManager>.Instance.ShowDoubleCoins();
+        });
 
         NoButton.onClick.AddListener(() => MonoSingleton<GameManager>.Instance.GameOver());
     }

@@ -630,6 +630,7 @@ public class GameManager : MonoSingleton<GameManager> {
     public void GameOver(bool showInterstitial = true)
 	{
         DebugPrint.Print("Game Over");
+		StopCoroutine("PauseGameCoroutine");
 
 		UIManager.Instance.Switch(Layer.SecondChance, UIAction.Hide);
 		UIManager.Instance.Switch(Layer.DoubleCoins, UIAction.Hide);
@@ -724,7 +725,7 @@ public class GameManager : MonoSingleton<GameManager> {
 		if (changeStatus)
 		{
 			Singleton<Events>.Instance.GameplayStatus = GameplayStatus.Game;
-			StartCoroutine(PauseGameCoroutine());
+			StartCoroutine("PauseGameCoroutine");
 
 		}
 		UIManager.Instance.Switch(Layer.Pause, UIAction.Hide);

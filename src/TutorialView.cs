@@ -42,6 +42,7 @@ public class TutorialView : View
     public override void onHide()
     {
         StopAllCoroutines();
+        waitForInhibit = false;
         // Restores the physics values captured in onShow; hiding without a prior show restores
         // zeros.
         MonoSingleton<GameManager>.Instance.FartBehaviour.Rigidbody2D.isKinematic = false;

@@ -72,6 +72,28 @@ public class EndTests : GameTest
     }
 
     [Fact]
+    public void QuitSoonAfterContinueStaysInMenu()
+    {
+        Boot();
+        StartRound();
+        Run("click Pause", "click Continue", "frames 10", "click Pause", "click Quit", "frames 130");
+        Assert.Equal(GameplayStatus.Menu, Singleton<Events>.Instance.GameplayStatus);
+    }
+
+    [Fact]
+    public void DoubleCoinsWithoutVideoShowsNoAdsThenNoThanksBanks()
+    {
+        Boot();
+        Run("video off");
+        RoundToDeath(true);
+        Run("click DoubleCoins");
+        Assert.Equal("layers: DoubleCoins, NoAds", Play.Layers);
+        Run("click CloseNoAds", "click NoThanks");
+        Assert.Equal("layers: Main, Highscore", Play.Layers);
+        Assert.Equal(1, Game.CurrentCoins);
+    }
+
+    [Fact]
     public void RemoteConfigSetsSecondChanceTime()
     {
         Boot();

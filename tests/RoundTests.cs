@@ -224,6 +224,16 @@ public class RoundTests : GameTest
     }
 
     [Fact]
+    public void TapAsTheTutorialAppearsLeavesLaterTapsFiring()
+    {
+        Boot();
+        Run("click Start", "frames 50", "tap");
+        for (int i = 0; i < 3; i++)
+            Run("frames 60", "tap");
+        Assert.Equal(3, Game.TutorialView.TutorialCounter);
+    }
+
+    [Fact]
     public void TutorialComesBackAfterRoundsUntilHighScore50()
     {
         Round();

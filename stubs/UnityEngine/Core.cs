@@ -15,6 +15,7 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour owner;
+        internal string name;
         internal Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal bool done, eof;
         internal int ready;

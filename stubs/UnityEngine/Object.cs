@@ -77,6 +77,13 @@ namespace UnityEngine
             EngineHost.Step(c);
             return c;
         }
+        public Coroutine StartCoroutine(string methodName)
+        {
+            var c = StartCoroutine((IEnumerator)GetType().GetMethod(methodName, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic).Invoke(this, null));
+            if (c != null) c.name = methodName;
+            return c;
+        }
+        public void StopCoroutine(string methodName) => EngineHost.Stop(x => x.owner == this && x.name == methodName);
         public void StopCoroutine(Coroutine c) { if (c != null) EngineHost.Stop(x => x == c); }
         public void StopAllCoroutines() => EngineHost.Stop(x => x.owner == this);
     }
