@@ -69,28 +69,8 @@ public class EndTests : GameTest
         Assert.Equal(1f, Time.timeScale);
         Assert.Equal(1, Game.CurrentCoins);
         Assert.Contains("\"c\":1", Save);
-    }
-
-    [Fact]
-    public void QuitSoonAfterContinueStaysInMenu()
-    {
-        Boot();
-        StartRound();
-        Run("click Pause", "click Continue", "frames 10", "click Pause", "click Quit", "frames 130");
+        Run("frames 130"); // past the 2 s that Continue waits before setting Game
         Assert.Equal(GameplayStatus.Menu, Singleton<Events>.Instance.GameplayStatus);
-    }
-
-    [Fact]
-    public void DoubleCoinsWithoutVideoShowsNoAdsThenNoThanksBanks()
-    {
-        Boot();
-        Run("video off");
-        RoundToDeath(true);
-        Run("click DoubleCoins");
-        Assert.Equal("layers: DoubleCoins, NoAds", Play.Layers);
-        Run("click CloseNoAds", "click NoThanks");
-        Assert.Equal("layers: Main, Highscore", Play.Layers);
-        Assert.Equal(1, Game.CurrentCoins);
     }
 
     [Fact]
@@ -119,7 +99,7 @@ public class EndTests : GameTest
     }
 
     [Fact]
-    public void SecondChanceReturnsNextRoundButNotWithoutVideo()
+    public void SecondChanceReturnsNextRoundButNotWithoutVideoAndDoubleCoinsThenShowsNoAds()
     {
         Boot();
         RoundToDeath();
@@ -127,8 +107,13 @@ public class EndTests : GameTest
         RoundToDeath();
         Assert.Equal("layers: SecondChance", Play.Layers);
         Run("click NoRevive", "click NoThanks", "video off");
-        RoundToDeath();
+        RoundToDeath(true);
         Assert.Equal("layers: DoubleCoins", Play.Layers);
+        Run("click DoubleCoins");
+        Assert.Equal("layers: DoubleCoins, NoAds", Play.Layers);
+        Run("click CloseNoAds", "click NoThanks");
+        Assert.Equal("layers: Main, Highscore", Play.Layers);
+        Assert.Equal(1, Game.CurrentCoins);
     }
 
     // A video closed without reward: no revive, no doubling, the round waits on DoubleCoins.
