@@ -177,11 +177,15 @@ public class FartBehaviour : MonoBehaviour
                 // Fart flag.
                 if (Input.mousePosition.y > mainCamera.WorldToScreenPoint(topLimit.position).y)
                 {
+                    Fart = false;
                     return;
                 }
 
                 if (MonoSingleton<GameManager>.Instance.TutorialView.InhibitClick)
+                {
+                    Fart = false;
                     return; //prevent bad clicks
+                }
 
 
                     if (Input.GetMouseButtonDown(0)) Fart = true;

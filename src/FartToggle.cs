@@ -73,7 +73,6 @@ public class FartToggle : MonoBehaviour
 
     private void ValueChanged(bool value)
     {
-        UpdateLock();
         button.interactable = value;
         if (value)
         {
@@ -85,6 +84,7 @@ public class FartToggle : MonoBehaviour
 
             MainView.UpdateCurrentSelected(FartConfig);
         }
+        UpdateLock();
     }
 
     public void UpdateLock()

@@ -47,20 +47,20 @@ public class IngameView : View
     /// </summary>
     private void InitInGameUI()
     {
+        coinsIcon = coinsText.transform.parent.Find("Coin").GetComponent<RectTransform>();
         if (!bulletPrefab || bulletcontainer.childCount == (MonoSingleton<GameManager>.Instance.FartBehaviour.SelectedFartConfig.Energy))
             return;
 
         // DestroyImmediate is used so childCount drops right away and the following loop refills
         // from zero.
         if (bulletcontainer.childCount > MonoSingleton<GameManager>.Instance.FartBehaviour.SelectedFartConfig.Energy)
-            for (int i = 0; i < bulletcontainer.childCount; i++)
+            for (int i = bulletcontainer.childCount - 1; i >= 0; i--)
                 DestroyImmediate(bulletcontainer.GetChild(i).gameObject);
 
         for (int i = bulletcontainer.childCount; i < MonoSingleton<GameManager>.Instance.FartBehaviour.SelectedFartConfig.Energy; i++)
         {
             var go = Instantiate(bulletPrefab, bulletcontainer);
         }
-        coinsIcon = coinsText.transform.parent.Find("Coin").GetComponent<RectTransform>();
     }
 
     public void UpdateScore()
@@ -91,7 +91,7 @@ public class IngameView : View
 
         // Charge as a percentage of slots, e.g. 3 of 5 filled gives 100 / 5 * 3 = 60, which falls
         // in the medium band.
-        float f = 100f / bulletcontainer.childCount * MonoSingleton<GameManager>.Instance.FartBehaviour.currentAmmoCount;
+        float f = 100f / MonoSingleton<GameManager>.Instance.FartBehaviour.SelectedFartConfig.Energy * MonoSingleton<GameManager>.Instance.FartBehaviour.currentAmmoCount;
         for (int i = 0; i < bulletcontainer.childCount; i++)
         {
             var image = bulletcontainer.GetChild(i).Find("BulletFilled").GetComponent<Image>();

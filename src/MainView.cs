@@ -170,7 +170,7 @@ public class MainView : View
 
     private void UpdateWatchAdsButton()
     {
-        bool isLoaded = Application.isEditor || Renrebex.Game.Main.NativeInterface.Video.IsRewardedVideoLoaded();
+        bool isLoaded = Application.isEditor || (MonoSingleton<Config>.Instance.VesselBuild && Renrebex.Game.Main.NativeInterface.Video.IsRewardedVideoLoaded());
 
         if (isLoaded)
         {
@@ -275,6 +275,10 @@ public class MainView : View
             adsButton.image.sprite = ActivatedButton;
 
 
+        }
+        else
+        {
+            adsButton.image.sprite = DeactivatedButton;
         }
         TextMeshProUGUI adText = adsButton.GetComponentInChildren<TextMeshProUGUI>();
         adText.text = MonoSingleton<GameManager>.Instance.CurrentADSViewed + "/" + currentSelectedFart.VideoCounter;

@@ -98,7 +98,7 @@ public class MapSegment : MonoBehaviour
             var item = child.GetComponent<Item>();
             var type = item != null ? item.GetType() : null;
             if (type == null)
-                DebugPrint.PrintWarning("No Item script on this item -> " + transform.name);
+                DebugPrint.PrintWarning("No Item script on this item -> " + child.name);
             // Each known item type is replaced by the current prefab from Config; unknown children
             // are cloned as they are.
             if (type == typeof(Coin))

@@ -1,5 +1,7 @@
+using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using QuadaTix.Framework;
 using UnityEngine;
 using Xunit;
@@ -66,15 +68,22 @@ public class MiscTests : GameTest
         Assert.DoesNotContain("ExitGame", Play.Layers);
     }
 
+    // The purchase and rewarded-video handlers attached to the native layer.
+    static int Handlers() => new object[] { Native.Store, Native.Video }
+        .SelectMany(part => part.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Select(f => f.GetValue(part)))
+        .OfType<Delegate>().Sum(d => d.GetInvocationList().Length);
+
     [Fact]
     public void ReloadGameRebuildsGameScene()
     {
         Boot();
         var game = Game;
         var native = Native;
+        var handlers = Handlers();
         Run("click ReloadGame", "frames 1");
         Assert.NotSame(game, Game);
         Assert.Same(native, Native);
+        Assert.Equal(handlers, Handlers());
         Assert.Equal("layers: Main, Highscore", Play.Layers);
         StartRound();
         Assert.Equal("layers: Ingame, Tutorial", Play.Layers);

@@ -33,14 +33,12 @@ namespace Renrebex.Game
         {
             base.OnManualNewsReady(imagePath);
             
-            for (int i = 0; i < newsButtonObject.Length; i++ ) 
-                newsButtonObject[i].SetActive(true);
-            
             var texture2d = LoadTexture(imagePath);
             
+            for (int i = 0; i < newsButtonObject.Length; i++ ) 
+                newsButtonObject[i].SetActive(texture2d);
+            
             foreach (var rawImage in NewsImages){
-                // The texture is checked inside the loop, so with no news images the buttons stay
-                // visible even when loading failed.
                 if (!texture2d)
                 {
                     DebugPrint.Print(">>> NO TEXTURE for news button");
@@ -69,7 +67,8 @@ namespace Renrebex.Game
             var pngBytes = File.ReadAllBytes(filePath);
             // The 2x2 size is a placeholder; LoadImage resizes the texture to the decoded image.
             var tex = new Texture2D(2, 2);
-            tex.LoadImage(pngBytes);
+            if (!tex.LoadImage(pngBytes))
+                return null;
             return tex;
         }
         

@@ -45,15 +45,15 @@ namespace Renrebex.Game
 
         protected virtual void OnDestroy()
         {
-            // Only configuration, settings and news handlers are removed here; purchase,
-            // purchases-ready and rewarded-video handlers stay attached to the native interface
-            // after this object is destroyed.
             if (Application.isEditor || !Main.NativeInterface)
                 return;
 
             Main.NativeInterface.Application.OnConfigurationStateChanged -= OnConfigurationStateChanged;
+            Main.NativeInterface.Store.PurchasesReady -= PurchasesReady;
             Main.NativeInterface.Application.OnSettingsMenuClosed -= OnSettingsMenuClosed;
             Main.NativeInterface.News.OnManualNewsReady -= OnManualNewsReady;
+            Main.NativeInterface.Video.OnRewardedVideoClosed -= OnRewardedVideoClosed;
+            Main.NativeInterface.Store.HandleSuccessfulPurchase -= HandleSuccessfulPurchase;
         }
         
         /// <summary>
