@@ -57,10 +57,10 @@ public class BackgroundSpawner : MonoSingleton<BackgroundSpawner>
 		{
 			Destroy(backgroundMenuContainer.GetChild(i).gameObject);
 		}
-		float r = (float)Screen.width / (float)Screen.height;
+		float aspectRatio = (float)Screen.width / (float)Screen.height;
 		// Scale grows only on screens wider than 9:16. Example: 1080x1920 gives 1, times 9 is 9;
 		// 1440x1920 gives about 1.33, so 12.
-		multi = Mathf.Max((16f / 9f) * r, 1f);
+		multi = Mathf.Max((16f / 9f) * aspectRatio, 1f);
         multi *= 9;
         backgroundContainer.transform.localScale = Vector3.right * multi + Vector3.up * multi + Vector3.forward;
         // The first spawn height scales with multi: 63 world units at multi 9.

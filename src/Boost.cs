@@ -17,13 +17,13 @@ public class Boost : Item {
     /// Guards against repeated triggers in one pass applying the impulse more than once.
     /// </summary>
     bool forceApplied;
-	Vector3 rotation;
+	Vector3 launchDirection;
     void Start()
     {
         forceApplied = false;
         // Launch direction is fixed from the rotation at Start; rotating the boost later has no
         // effect.
-        rotation = transform.rotation * Vector3.up;
+        launchDirection = transform.rotation * Vector3.up;
     }
 
     protected override void ItemLogic(Collider2D collision)
@@ -33,14 +33,14 @@ public class Boost : Item {
 
         forceApplied = true;
 
-        var r2d = MonoSingleton<GameManager>.Instance.FartBehaviour.GetComponent<Rigidbody2D>();
-        float vY = r2d.velocity.y;
+        var playerRigidbody = MonoSingleton<GameManager>.Instance.FartBehaviour.GetComponent<Rigidbody2D>();
+        float upwardSpeed = playerRigidbody.velocity.y;
         // Velocity is zeroed so the impulse replaces the current motion instead of adding to it.
-        r2d.velocity = Vector2.zero;
+        playerRigidbody.velocity = Vector2.zero;
 
         // An upward speed larger than forceStrength is used as the magnitude instead, so a fast
         // player is not slowed.
-        r2d.AddForce(rotation * Mathf.Max(forceStrength, vY), ForceMode2D.Impulse);
+        playerRigidbody.AddForce(launchDirection * Mathf.Max(forceStrength, upwardSpeed), ForceMode2D.Impulse);
 		MonoSingleton<GameManager>.Instance.FartBehaviour.ShowStrokes();
         if (stopBlock)
             stopBlock.DisableStopBlock();

@@ -94,9 +94,9 @@ public class FartBehaviour : MonoBehaviour
         effectContainer = transform.Find("EffectContainer").gameObject;
         // Removes every child placed in the container, so the effect pool only ever holds clones
         // from PrepareEffects.
-        for (int i = effectContainer.transform.childCount, ii = 0; ii < i; ++ii)
+        for (int childCount = effectContainer.transform.childCount, i = 0; i < childCount; ++i)
         {
-            Destroy(effectContainer.transform.GetChild(ii).gameObject);
+            Destroy(effectContainer.transform.GetChild(i).gameObject);
         }
 
         Rigidbody2D = GetComponent<Rigidbody2D>();
@@ -108,10 +108,10 @@ public class FartBehaviour : MonoBehaviour
 
         startGridPosition = MonoSingleton<GameManager>.Instance.GetGridPosition(transform.position);
 
-        Singleton<Events>.Instance.OnGameplayStatusChange += InstanceOnOnGameplayStatusChange;
+        Singleton<Events>.Instance.OnGameplayStatusChange += OnGameplayStatusChange;
     }
 
-    private void InstanceOnOnGameplayStatusChange(GameplayStatus oldGameplayStatus, GameplayStatus newGameplayStatus)
+    private void OnGameplayStatusChange(GameplayStatus oldGameplayStatus, GameplayStatus newGameplayStatus)
     {
         switch (newGameplayStatus)
         {
@@ -412,10 +412,10 @@ public class FartBehaviour : MonoBehaviour
     {
         // Plays the first pooled effect again and then moves it to the end, so the effects take
         // turns in order.
-        GameObject _effect = effectContainer.transform.GetChild(0).gameObject;
-        _effect.SetActive(false);
-        _effect.SetActive(true);
-        _effect.transform.SetAsLastSibling();
+        GameObject effect = effectContainer.transform.GetChild(0).gameObject;
+        effect.SetActive(false);
+        effect.SetActive(true);
+        effect.transform.SetAsLastSibling();
     }
 
     private void PrepareEffects()

@@ -29,11 +29,11 @@ public class FartToggle : MonoBehaviour
             OnFartUnlock(fartConfig);
     }
 
-    public void Init(FartConfig FartConfig)
+    public void Init(FartConfig fartConfig)
     {
         toggle = GetComponent<Toggle>();
         image = GetComponent<Image>();
-        this.FartConfig = FartConfig;
+        this.FartConfig = fartConfig;
 
         // The static event holds this instance until OnDestroy removes it, so every slot refreshes
         // its lock whenever any character is unlocked.

@@ -902,8 +902,8 @@ public class GameManager : MonoSingleton<GameManager> {
 
             if (SoundManager.Instance.AllowMusic)
             {
-                Transform obj = SoundManager.Instance.transform.Find("Audio: " + SoundManager.Instance.BgMusic[0]);
-                if (!obj)
+                Transform musicAudio = SoundManager.Instance.transform.Find("Audio: " + SoundManager.Instance.BgMusic[0]);
+                if (!musicAudio)
                 {
                     SoundManager.Instance.Play(SoundManager.Instance.BgMusic[0], SoundManager.SoundType.Music, true, 1, 0);
                 }

@@ -91,7 +91,7 @@ public class IngameView : View
 
         // Charge as a percentage of slots, e.g. 3 of 5 filled gives 100 / 5 * 3 = 60, which falls
         // in the medium band.
-        float f = 100f / MonoSingleton<GameManager>.Instance.FartBehaviour.SelectedFartConfig.Energy * MonoSingleton<GameManager>.Instance.FartBehaviour.currentAmmoCount;
+        float chargePercent = 100f / MonoSingleton<GameManager>.Instance.FartBehaviour.SelectedFartConfig.Energy * MonoSingleton<GameManager>.Instance.FartBehaviour.currentAmmoCount;
         for (int i = 0; i < bulletcontainer.childCount; i++)
         {
             var image = bulletcontainer.GetChild(i).Find("BulletFilled").GetComponent<Image>();
@@ -107,11 +107,11 @@ public class IngameView : View
             }
             else 
             {
-                if (f >= 80f)
+                if (chargePercent >= 80f)
                 {
                     image.color = MonoSingleton<Config>.Instance.FullColor;
                 }
-                else if (f >= 26f)
+                else if (chargePercent >= 26f)
                 {
                     image.color = MonoSingleton<Config>.Instance.MediumColor;
                 }

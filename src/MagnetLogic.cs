@@ -21,20 +21,20 @@ public class MagnetLogic : MonoBehaviour {
     bool moveCoin;
     Vector3 tempVelo;
     Rigidbody2D rigidbody;
-    GameManager gManager;
+    GameManager gameManager;
     void Start()
     {
         if (playerObjs == null)
             playerObjs = GameObject.FindGameObjectsWithTag("Player");
         rigidbody = GetComponent<Rigidbody2D>();
-        gManager = MonoSingleton<GameManager>.Instance;
+        gameManager = MonoSingleton<GameManager>.Instance;
     }
 
     // Update is called once per frame
     void Update () {
 		// Rigidbody simulation follows magnet mode, so the magnet trigger detects the player only
 		// while the mode is on.
-		if(rigidbody.simulated != gManager.MagnetModeOn) {
+		if(rigidbody.simulated != gameManager.MagnetModeOn) {
             rigidbody.simulated = MonoSingleton<GameManager>.Instance.MagnetModeOn;
         }
         if (moveCoin)
@@ -64,7 +64,7 @@ public class MagnetLogic : MonoBehaviour {
 
     GameObject GetNearestPlayer()
     {
-        GameObject obj = playerObjs[0];
+        GameObject nearestPlayer = playerObjs[0];
 
         float distanceNow = Vector3.Distance(transform.position, playerObjs[0].transform.position);
 
@@ -79,11 +79,11 @@ public class MagnetLogic : MonoBehaviour {
 				if (newDistance < distanceNow)
 				{
 					distanceNow = newDistance;
-					obj = playerObjs[i];
+					nearestPlayer = playerObjs[i];
 				}
 			}
 		}
 
-        return obj;
+        return nearestPlayer;
     }
 }

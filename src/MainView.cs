@@ -199,8 +199,8 @@ public class MainView : View
         if (scrollSnap.TargetButton == 0)
         {
 
-            bool isAllunlock = currentSelectedFart.FartName == "UnlockAll";
-            if (isAllunlock)
+            bool isAllUnlock = currentSelectedFart.FartName == "UnlockAll";
+            if (isAllUnlock)
             {
                 AllUnlock.SetActive(true);
                 StartButton.SetActive(false);

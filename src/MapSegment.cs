@@ -74,15 +74,15 @@ public class MapSegment : MonoBehaviour
 
         var cellSize = FindObjectOfType<Grid>().cellSize;
 
-        var _pos = transform.position;
-        Debug.DrawLine(_pos + new Vector3(-50, 0, 0), _pos + new Vector3(50, 0, 0));
+        var segmentPosition = transform.position;
+        Debug.DrawLine(segmentPosition + new Vector3(-50, 0, 0), segmentPosition + new Vector3(50, 0, 0));
 
-        var _pos1 = new Vector3(0, (maxY + 1) * cellSize.y);
-        Debug.DrawLine(_pos1 + new Vector3(-50, 0, 0), _pos1 + new Vector3(50, 0, 0), Color.green);
+        var topPosition = new Vector3(0, (maxY + 1) * cellSize.y);
+        Debug.DrawLine(topPosition + new Vector3(-50, 0, 0), topPosition + new Vector3(50, 0, 0), Color.green);
 
         // The red line marks the top of the segment plus its VerticalPadding in grid cells.
-        var _pos2 = new Vector3(0, (maxY + Segment.VerticalPadding + 1) * cellSize.y, 0);
-        Debug.DrawLine(_pos2 + new Vector3(-50, 0, 0), _pos2 + new Vector3(50, 0, 0), Color.red);
+        var paddingPosition = new Vector3(0, (maxY + Segment.VerticalPadding + 1) * cellSize.y, 0);
+        Debug.DrawLine(paddingPosition + new Vector3(-50, 0, 0), paddingPosition + new Vector3(50, 0, 0), Color.red);
 
     }
 

@@ -99,7 +99,7 @@ public class ScrollSnap : MonoBehaviour
         // the current time again.
         initialWaitTime += Time.time;
 
-        ScrollRect.onValueChanged.AddListener(Onvaluechange);
+        ScrollRect.onValueChanged.AddListener(OnValueChange);
         ScrollRect.GetComponent<UI_InfiniteScroll>().Init();
     }
 
@@ -136,15 +136,15 @@ public class ScrollSnap : MonoBehaviour
             isRunning = false;
         }
 
-        var cPos = RectTransformUtility.WorldToScreenPoint(null, Center.position).x;
+        var centerX = RectTransformUtility.WorldToScreenPoint(null, Center.position).x;
 
-        var tPos = RectTransformUtility.WorldToScreenPoint(null, RectTransforms[targetButton].transform.position).x;
+        var targetX = RectTransformUtility.WorldToScreenPoint(null, RectTransforms[targetButton].transform.position).x;
 
         if (!isRunning)
         {
             // Moves content by a step proportional to the screen-space gap, so it eases in as the
             // target nears center; a 100 px gap gives a speed of -1087.5 per second.
-            var moveToCenter = (tPos - cPos)*0.025f;
+            var moveToCenter = (targetX - centerX)*0.025f;
 
             moveSpeed = -moveToCenter*435f;
             
@@ -197,7 +197,7 @@ public class ScrollSnap : MonoBehaviour
         }
     }
 
-    public void Onvaluechange(Vector2 arg0)
+    public void OnValueChange(Vector2 normalizedPosition)
     {
         // Above 400 units per second horizontally the drag counts as a fling and Update tracks the
         // nearest item; slower movement snaps to whichever item was last nearest.

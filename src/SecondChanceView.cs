@@ -63,17 +63,17 @@ public class SecondChanceView : View
         StartCoroutine(StopBgm());
     }
 
-    IEnumerator HeartCountdown(float countDown)
+    IEnumerator HeartCountdown(float duration)
     {
-        var startTime = 0f;
+        var elapsedTime = 0f;
         
-        while (startTime <= countDown)
+        while (elapsedTime <= duration)
         {
-            startTime += Time.deltaTime;
+            elapsedTime += Time.deltaTime;
             
             // Fill goes from 1 to 0 over the duration; at 2 s and 0.5 s elapsed it is 0.75. It can
             // briefly go slightly negative on the last frame.
-            heartFill.fillAmount = 1f- startTime/countDown;
+            heartFill.fillAmount = 1f- elapsedTime/duration;
             
             yield return new WaitForEndOfFrame();
         }
