@@ -57,7 +57,7 @@ public class BackgroundSpawner : MonoSingleton<BackgroundSpawner>
 		{
 			Destroy(backgroundMenuContainer.GetChild(i).gameObject);
 		}
-		float aspectRatio = (float)Screen.width / (float)Screen.height;
+		float aspectRatio = (float)Screen.width / Screen.height;
 		// Scale grows only on screens wider than 9:16. Example: 1080x1920 gives 1, times 9 is 9;
 		// 1440x1920 gives about 1.33, so 12.
 		multi = Mathf.Max((16f / 9f) * aspectRatio, 1f);

@@ -139,12 +139,12 @@ public class FartBehaviour : MonoBehaviour
 
 
         Debug.DrawLine(transform.position, transform.position + new Vector3(Rigidbody2D.velocity.x, Rigidbody2D.velocity.y));
-        clockwiseRotation = Rigidbody2D.angularVelocity > 0 ? true : false;
+        clockwiseRotation = Rigidbody2D.angularVelocity > 0;
         if (lastrotation != clockwiseRotation)
         {
             lastrotation = clockwiseRotation;
         }
-        isFalling = Rigidbody2D.velocity.y < 0 ? true : false;
+        isFalling = Rigidbody2D.velocity.y < 0;
 
         // Fart is cleared every frame, so Shoot's true value lasts at most until the next Update.
         anim.SetBool("Fart", false);
@@ -377,10 +377,9 @@ public class FartBehaviour : MonoBehaviour
         // Clearing velocity first makes every shot give the same jump, whatever the speed was
         // before.
         Rigidbody2D.velocity = Vector2.zero;
-        float angle = this.angle;
         // When the player is upside down (tilt past 90 degrees), the push is reduced to 30 percent
         // and the upward boost is turned off.
-        bool invert = (angle > 90f && angle < 180f) || (angle < -90 && angle > -180) ? true : false;
+        bool invert = (angle > 90f && angle < 180f) || (angle < -90 && angle > -180);
 
         Rigidbody2D.AddForce(transform.up * SelectedFartConfig.ShootingForce * (invert ? 0.3f : 1f) * transform.localScale.y,
             ForceMode2D.Impulse);

@@ -290,7 +290,7 @@ public class GameManager : MonoSingleton<GameManager> {
 			}
 		}
 
-		tutorialShowned = PlayerPrefs.GetInt(Application.productName + "_TutorialShowned", 0) == 1 ? true : false;
+		tutorialShowned = PlayerPrefs.GetInt(Application.productName + "_TutorialShowned", 0) == 1;
 		fixedDeltaTime = Time.fixedDeltaTime;
 
 		for (int i = 0; i < animationSounds.Count; i++)
@@ -331,7 +331,7 @@ public class GameManager : MonoSingleton<GameManager> {
 
 		DebugPrint.Print(">>> Init Game Data...");
 
-		gameStarted = PlayerPrefs.GetInt(Application.productName + "_gamestarted") == 1 ? true : false;
+		gameStarted = PlayerPrefs.GetInt(Application.productName + "_gamestarted") == 1;
 
 		PlayerPrefs.SetInt(Application.productName + "_gamestarted", 1);
 	}

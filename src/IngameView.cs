@@ -59,7 +59,7 @@ public class IngameView : View
 
         for (int i = bulletcontainer.childCount; i < MonoSingleton<GameManager>.Instance.FartBehaviour.SelectedFartConfig.Energy; i++)
         {
-            var go = Instantiate(bulletPrefab, bulletcontainer);
+            Instantiate(bulletPrefab, bulletcontainer);
         }
     }
 
@@ -80,7 +80,7 @@ public class IngameView : View
         // is reconciled on every call.
         for (int i = bulletcontainer.childCount; i < MonoSingleton<GameManager>.Instance.FartBehaviour.SelectedFartConfig.Energy; i++)
         {
-            var go = Instantiate(bulletPrefab, bulletcontainer);
+            Instantiate(bulletPrefab, bulletcontainer);
         }
 
         // Destroy is deferred, so childCount still includes these children for the rest of this

@@ -78,7 +78,7 @@ public class MainView : View
             Destroy(FartSelectionContainer.GetChild(i).gameObject);
 
         GameObject selection = Instantiate(FartSelectionPrefab, FartSelectionContainer);
-        selection.gameObject.SetActive(!hide);
+        selection.SetActive(!hide);
 
         TableImage = selection.transform.Find("Center/Table").GetComponent<Image>();
         var group = selection.GetComponentInChildren<ToggleGroup>(true);
@@ -269,7 +269,6 @@ public class MainView : View
 
         AdsUnlock.SetActive(showAdButton);
         adsButton.onClick.RemoveAllListeners();
-        bool videosViewed = MonoSingleton<GameManager>.Instance.CurrentADSViewed >= currentSelectedFart.VideoCounter;
         if (MonoSingleton<GameManager>.Instance.CurrentADSViewed >= currentSelectedFart.VideoCounter || Application.isEditor || (MonoSingleton<Config>.Instance.VesselBuild && Renrebex.Game.Main.NativeInterface.Video.IsRewardedVideoLoaded()))
         {
             adsButton.image.sprite = ActivatedButton;
