@@ -18,7 +18,7 @@ public class ScrollSnap : MonoBehaviour
     public ScrollRect ScrollRect;
     public Button LeftButton;
     public Button RightButton;
-    private float[] _distance;
+    private float[] distances;
     
     private bool isDragging;
     private int bttnDistance;
@@ -85,7 +85,7 @@ public class ScrollSnap : MonoBehaviour
             RectTransforms.Add(ScrollRect.content.GetChild(i).GetComponent<RectTransform>());
         }
         
-        _distance = new float[RectTransforms.Count];
+        distances = new float[RectTransforms.Count];
 
         isEnable = false;
         
@@ -120,7 +120,7 @@ public class ScrollSnap : MonoBehaviour
 
     private void Update()
     {
-        if (RectTransforms == null ||_distance == null)
+        if (RectTransforms == null ||distances == null)
         {
             return;
         }
@@ -159,17 +159,17 @@ public class ScrollSnap : MonoBehaviour
             {
                 // Distances are truncated to whole units, so two items within the same unit tie
                 // and the lower index wins.
-                _distance[i] = (int)Mathf.Abs(Center.position.x - RectTransforms[i].transform.position.x);
-                if (_distance[i] < min)
+                distances[i] = (int)Mathf.Abs(Center.position.x - RectTransforms[i].transform.position.x);
+                if (distances[i] < min)
                 {
-                    min = _distance[i];
+                    min = distances[i];
                     firstIndex = i;
                 }
             }
 
-            var minDistance = Mathf.Min(_distance);
+            var minDistance = Mathf.Min(distances);
 
-            if (minDistance == _distance[firstIndex])
+            if (minDistance == distances[firstIndex])
             {
                 currentButton = firstIndex;
 
